@@ -1,0 +1,365 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace LR_Launcher
+{
+    [StandardModule]
+    internal sealed class LR_Launcher
+    {
+        private static void NormalGame()
+        {
+            bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
+            if (flag)
+            {
+                string text = "FCData";
+                bool flag2 = !Directory.Exists(text);
+                if (flag2)
+                {
+                    Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. Složka FCData nebyla nalezena...");
+                    Thread.Sleep(10000);
+                    Quit();
+                }
+                string text2 = "FCData\\zLRS_v1.pak";
+                bool flag3 = File.Exists(text2);
+                if (flag3)
+                {
+                    bool flag4 = !LR_Launcher.FileInUse(text2);
+                    if (flag4)
+                    {
+                        FileAttributes attributes = File.GetAttributes(text2);
+                        bool flag5 = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                        if (flag5)
+                        {
+                            File.SetAttributes(text2, FileAttributes.Normal);
+                        }
+                        File.Delete(text2);
+                        Console.WriteLine("Spouštìní FarCry v Normálním režimu.");
+                        Console.WriteLine("Normalní verze naètena!");
+                    }
+                    else
+                    {
+                        FileAttributes attributes2 = File.GetAttributes(text2);
+                        bool flag6 = (attributes2 & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                        if (flag6)
+                        {
+                            File.SetAttributes(text2, FileAttributes.Normal);
+                            File.Delete(text2);
+                        } 
+                        else
+                        {
+                            Quit();
+                        }
+                    }
+                }
+                AskToStartGame();
+            }
+            else
+            {
+                Console.WriteLine("FarCry je již spuštìno!");
+                Console.WriteLine("Prosím, prvnì ukonèete FarCry...");
+                System.Threading.Thread.Sleep(5000);
+                Quit();
+            }
+        }
+
+        private static void LRGame()
+        {
+            bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
+            if (flag)
+            {
+                string text = "FCData";
+                bool flag2 = !Directory.Exists(text);
+                if (flag2)
+                {
+                    Directory.CreateDirectory(text);
+                    Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. Složka FCData nebyla nalezena...");
+                    Console.WriteLine("Složka FCData vytvoøena...");
+                    System.Threading.Thread.Sleep(5000);
+                }
+                string text2 = "FCData\\zLRS_v1.pak";
+                bool flag3 = !File.Exists(text2);
+                if (flag3)
+                {
+                    string path = "lrProfiles";
+                    string path2 = "lrProfiles\\lr";
+                    string text3 = "lrProfiles\\lr\\zLRS_v1.pak";
+                    string text4 = "FCData\\zLRS_v1.pak";
+                    bool flag4 = Directory.Exists(path);
+                    if (flag4)
+                    {
+                        bool flag5 = Directory.Exists(path2);
+                        if (flag5)
+                        {
+                            bool flag6 = File.Exists(text3);
+                            if (flag6)
+                            {
+                                FileAttributes attributes = File.GetAttributes(text3);
+                                bool flag7 = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                                if (flag7)
+                                {
+                                    File.SetAttributes(text3, FileAttributes.Normal);
+                                }
+                                File.Copy(text3, text4);
+                                Console.WriteLine("Spouštìní Far Cry s LR addonem.");
+                                Console.WriteLine("Rozšíøení LR naèteno!");
+                            }
+                        }
+                    }
+                }
+                AskToStartGame();
+            }
+            else
+            {
+                Console.WriteLine("FarCry je již spuštìno!");
+                Console.WriteLine("Prosím, prvnì ukonèete FarCry...");
+                System.Threading.Thread.Sleep(5000);
+                Quit();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        private static void Quit()
+        {
+            Console.WriteLine("Nashledanou!");
+            ProjectData.EndApp();
+        }
+
+        private static void AskToStartGame()
+        {
+            Console.Clear();
+            Console.WriteLine("===============================");
+            Console.WriteLine("Chcete nyní spustit FarCry?");
+            Console.WriteLine("===============================");
+            Console.WriteLine("STISKNÌTE -  Y  - Pro spuštìní FarCry");
+            Console.WriteLine("");
+            Console.WriteLine("STISKNÌTE -  N  - Pro ukonèení spouštìèe");
+            Console.WriteLine("");
+            Console.WriteLine("Prosím, vyberte jednu z možností... [Y(Ano) / N(Ne)]");
+            string text = Console.ReadLine();
+            string choice = text;
+            bool flag = Operators.CompareString(choice, "Y", false) == 0;
+            if (flag)
+            {
+                Console.Clear();
+                LR_Launcher.StartGame();
+            }
+            else
+            {
+                bool flag2 = Operators.CompareString(choice, "N", false) == 0;
+                if (flag2)
+                {
+                    Console.Clear();
+                    Quit();
+                }
+                else
+                {
+                    bool flag3 = Operators.CompareString(choice, "y", false) == 0;
+                    if (flag3)
+                    {
+                        Console.Clear();
+                        LR_Launcher.StartGame();
+                    }
+                    else
+                    {
+                        bool flag4 = Operators.CompareString(choice, "n", false) == 0;
+                        if (flag4)
+                        {
+                            Console.Clear();
+                            Quit();
+                        }
+                    }
+                }
+            }
+        }
+
+        private static void StartGame()
+        {
+            bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
+            if (flag)
+            {
+                string text = "Bin32";
+                string text2 = "Bin32\\FarCry.exe";
+                bool flag2 = Directory.Exists(text);
+                if (flag2)
+                {
+                    bool flag3 = File.Exists(text2);
+                    if (flag3)
+                    {
+                        Console.WriteLine("Spouštím FarCry...");
+                        Process.Start("Bin32\\FarCry.exe");
+                    }
+                    else
+                    {
+                        Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. FarCry.exe nenalezen...");
+                        System.Threading.Thread.Sleep(10000);
+                        Quit();
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. Složka Bin32 nenalezena...");
+                    System.Threading.Thread.Sleep(10000);
+                    Quit();
+                }
+            }
+            else
+            {
+                Console.WriteLine("FarCry již bìží...");
+                System.Threading.Thread.Sleep(3000);
+                Quit();
+            }
+        }
+
+        [STAThread]
+        public static void Main()
+        {
+            Console.Title = "LR-Launcher v1.0 lr";
+            Console.ForegroundColor = ConsoleColor.DarkGreen;
+            Console.BackgroundColor = ConsoleColor.White;
+            Console.Clear();
+            Console.WriteLine(" _____           ____");
+            Console.WriteLine("|  ___|_ _ _ __ / ___|_ __ _   _                                                  _ ");
+            Console.WriteLine("| |_ / _` | '__| |   | '__| | | |                                          __   _/ |");
+            Console.WriteLine("|  _| (_| | |  | |___| |  | |_| |                                          \\ \\ / / |");
+            Console.WriteLine("|_|  \\__,_|_|   \\____|_|   \\__, |                                           \\ V /| |");
+            Console.WriteLine("                           |___/                                             \\_/ |_|");
+            Console.WriteLine("                   _     ____    _______  _______ _____ _   _ ____ ___ ___  _   _ ");
+            Console.WriteLine("                  | |   |  _ \\  | ____\\ \\/ /_   _| ____| \\ | / ___|_ _/ _ \\| \\ | |");
+            Console.WriteLine("                  | |   | |_) | |  _|  \\  /  | | |  _| |  \\| \\___ \\| | | | |  \\| |");
+            Console.WriteLine("                  | |___|  _ <  | |___ /  \\  | | | |___| |\\  |___) | | |_| | |\\  |");
+            Console.WriteLine("                  |_____|_| \\_\\ |_____/_/\\_\\ |_| |_____|_| \\_|____/___\\___/|_| \\_|");
+            Console.WriteLine("=======================                                       (c) modsite.example");
+            Console.WriteLine("FarCry Launcher v1.0 lr");
+            Console.WriteLine("=======================");
+            Console.WriteLine("STISKEM -  N  - Spustíte normální verzi FarCry");
+            Console.WriteLine("");
+            Console.WriteLine("STISKEM -  L  - Spustíte FarCry s LR-Addonem (Vyžadováno pro hraní na LR serverech)");
+            Console.WriteLine("");
+            Console.WriteLine("STISKEM -  S  - Spustíte FarCry");
+            Console.WriteLine("");
+            Console.WriteLine("STISKEM -  Q  - Ukonèíte tento program");
+            Console.WriteLine("");
+            Console.WriteLine("Prosím, vyberte jednu z možností... [ N(Normální verze) / L(LR verze) / S(Spustit hru) / Q(Ukonèit) ]");
+            string text = Console.ReadLine();
+            string choice = text;
+            bool flag = Operators.CompareString(choice, "N", false) == 0;
+            if (flag)
+            {
+                Console.Clear();
+                LR_Launcher.NormalGame();
+            }
+            else
+            {
+                bool flag2 = Operators.CompareString(choice, "L", false) == 0;
+                if (flag2)
+                {
+                    Console.Clear();
+                    LR_Launcher.LRGame();
+                }
+                else
+                {
+                    bool flag3 = Operators.CompareString(choice, "S", false) == 0;
+                    if (flag3)
+                    {
+                        Console.Clear();
+                        LR_Launcher.StartGame();
+                    }
+                    else
+                    {
+                        bool flag4 = Operators.CompareString(choice, "Q", false) == 0;
+                        if (flag4)
+                        {
+                            Console.Clear();
+                            Quit();
+                        }
+                        else
+                        {
+                            bool flag5 = Operators.CompareString(choice, "n", false) == 0;
+                            if (flag5)
+                            {
+                                Console.Clear();
+                                LR_Launcher.NormalGame();
+                            }
+                            else
+                            {
+                                bool flag6 = Operators.CompareString(choice, "l", false) == 0;
+                                if (flag6)
+                                {
+                                    Console.Clear();
+                                    LR_Launcher.LRGame();
+                                }
+                                else
+                                {
+                                    bool flag7 = Operators.CompareString(choice, "s", false) == 0;
+                                    if (flag7)
+                                    {
+                                        Console.Clear();
+                                        LR_Launcher.StartGame();
+                                    }
+                                    else
+                                    {
+                                        bool flag8 = Operators.CompareString(choice, "q", false) == 0;
+                                        if (flag8)
+                                        {
+                                            Console.Clear();
+                                            Quit();
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
+        public static bool FileInUse(string sFile)
+        {
+            bool result;
+            if (File.Exists(sFile))
+            {
+                try
+                {
+                    short num = checked((short)FileSystem.FreeFile());
+                    FileSystem.FileOpen((int)num, sFile, OpenMode.Binary, OpenAccess.ReadWrite, OpenShare.LockReadWrite, -1);
+                    int[] array = new int[1];
+                    int num2 = 0;
+                    array[num2] = (int)num;
+                    FileSystem.FileClose(array);
+                }
+                catch (Exception ex)
+                {
+                    ProjectData.SetProjectError(ex);
+                    result = true;
+                    ProjectData.ClearProjectError();
+                    return result;
+                }
+            }
+            result = false;
+            return result;
+        }
+
+        private static object CheckIfRunning()
+        {
+            Process[] processesByName = Process.GetProcessesByName("FarCry");
+            bool flag = processesByName.Count<Process>() > 0;
+            object result;
+            if (flag)
+            {
+                result = true;
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+    }
+}
