@@ -25,7 +25,7 @@ namespace LR_Launcher
                     Thread.Sleep(10000);
                     Quit();
                 }
-                string text2 = "FCData\\zLRS_v1.pak";
+                string text2 = Path.Combine("FCData", "zLRS_v1.pak");
                 bool flag3 = File.Exists(text2);
                 if (flag3)
                 {
@@ -82,14 +82,14 @@ namespace LR_Launcher
                     Console.WriteLine("Složka FCData vytvoøena...");
                     System.Threading.Thread.Sleep(5000);
                 }
-                string text2 = "FCData\\zLRS_v1.pak";
+                string text2 = Path.Combine("FCData", "zLRS_v1.pak");
                 bool flag3 = !File.Exists(text2);
                 if (flag3)
                 {
                     string path = "lrProfiles";
-                    string path2 = "lrProfiles\\lr";
-                    string text3 = "lrProfiles\\lr\\zLRS_v1.pak";
-                    string text4 = "FCData\\zLRS_v1.pak";
+                    string path2 = Path.Combine("lrProfiles", "lr");
+                    string text3 = Path.Combine("lrProfiles", "lr", "zLRS_v1.pak");
+                    string text4 = Path.Combine("FCData", "zLRS_v1.pak");
                     bool flag4 = Directory.Exists(path);
                     if (flag4)
                     {
@@ -184,7 +184,7 @@ namespace LR_Launcher
             if (flag)
             {
                 string text = "Bin32";
-                string text2 = "Bin32\\FarCry.exe";
+                string text2 = Path.Combine("Bin32", "FarCry.exe");
                 bool flag2 = Directory.Exists(text);
                 if (flag2)
                 {
@@ -192,7 +192,7 @@ namespace LR_Launcher
                     if (flag3)
                     {
                         Console.WriteLine("Spouštím FarCry...");
-                        Process.Start("Bin32\\FarCry.exe");
+                        Process.Start(Path.Combine("Bin32", "FarCry.exe"));
                     }
                     else
                     {

@@ -33,10 +33,54 @@ namespace LR_Launcher.Tests
             }
         }
 
+        private string Place(string directory, string text)
+        {
+            string pak = Path.Combine(Directory.CreateDirectory(Path.Combine(folder, directory)).FullName, "zLRS_v1.pak");
+            File.WriteAllText(pak, text);
+            return pak;
+        }
+
         [Fact]
         public void QuitSaysGoodbye()
         {
             Assert.Contains("Nashledanou!", Run("Q\n"));
+        }
+
+        [Fact]
+        public void NormalGameRemovesReadOnlyAddonAndAsks()
+        {
+            string pak = Place("FCData", "LR addon");
+            File.SetAttributes(pak, FileAttributes.ReadOnly);
+            string output = Run("N\nn\n");
+            Assert.False(File.Exists(pak));
+            Assert.Contains("Chcete nyní spustit FarCry?", output);
+            Assert.Contains("Nashledanou!", output);
+        }
+
+        [Fact]
+        public void NormalGameQuitsWithoutFCDataOrWhileAddonInUse()
+        {
+            string output = Run("N\n");
+            Assert.Contains("Složka FCData nebyla nalezena", output);
+            Assert.DoesNotContain("Chcete nyní spustit FarCry?", output);
+            string pak = Place("FCData", "LR addon");
+            using (new FileStream(pak, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                output = Run("N\n");
+            }
+            Assert.True(File.Exists(pak));
+            Assert.Contains("Nashledanou!", output);
+            Assert.DoesNotContain("Chcete nyní spustit FarCry?", output);
+        }
+
+        [Fact]
+        public void LRGameCreatesFCDataAndCopiesAddon()
+        {
+            string source = Place(Path.Combine("lrProfiles", "lr"), "LR addon");
+            string output = Run("L\nn\n");
+            Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(Path.Combine(folder, "FCData", "zLRS_v1.pak")));
+            Assert.Contains("Složka FCData vytvoøena...", output);
+            Assert.Contains("Nashledanou!", output);
         }
     }
 }
