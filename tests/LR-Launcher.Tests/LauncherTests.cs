@@ -40,6 +40,11 @@ namespace LR_Launcher.Tests
             return pak;
         }
 
+        private void PlaceGame()
+        {
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "FarCry.exe"), Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "Bin32")).FullName, "FarCry.exe"));
+        }
+
         [Fact]
         public void QuitSaysGoodbye()
         {
@@ -81,6 +86,60 @@ namespace LR_Launcher.Tests
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(Path.Combine(folder, "FCData", "zLRS_v1.pak")));
             Assert.Contains("Složka FCData vytvoøena...", output);
             Assert.Contains("Nashledanou!", output);
+        }
+
+        [Fact]
+        public void StartRunsTheGame()
+        {
+            PlaceGame();
+            string output = Run("S\n");
+            Assert.Contains("Spouštím FarCry...", output);
+            Assert.Contains("Far Cry stand-in started in " + folder, output);
+        }
+
+        [Fact]
+        public void YesAfterLRGameRunsTheGame()
+        {
+            PlaceGame();
+            Directory.CreateDirectory(Path.Combine(folder, "FCData"));
+            Place(Path.Combine("lrProfiles", "lr"), "LR addon");
+            string output = Run("L\ny\n");
+            Assert.Contains("Rozšíøení LR naèteno!", output);
+            Assert.Contains("Far Cry stand-in started in " + folder, output);
+        }
+
+        [Fact]
+        public void StartQuitsWithoutBin32()
+        {
+            string output = Run("S\n");
+            Assert.Contains("Složka Bin32 nenalezena", output);
+            Assert.Contains("Nashledanou!", output);
+        }
+
+        [Fact]
+        public void NothingChangesWhileFarCryRuns()
+        {
+            PlaceGame();
+            Directory.CreateDirectory(Path.Combine(folder, "FCData"));
+            Place(Path.Combine("lrProfiles", "lr"), "LR addon");
+            string sleep = Path.Combine(folder, "FarCry");
+            File.Copy("/bin/sleep", sleep);
+            Process farCry = Process.Start(sleep, "60");
+            try
+            {
+                Assert.Contains("FarCry je již spuštìno!", Run("L\n"));
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "FCData")));
+                string pak = Place("FCData", "LR addon");
+                Assert.Contains("FarCry je již spuštìno!", Run("N\n"));
+                Assert.True(File.Exists(pak));
+                string output = Run("S\n");
+                Assert.Contains("FarCry již bìží...", output);
+                Assert.DoesNotContain("Far Cry stand-in started", output);
+            }
+            finally
+            {
+                Process.GetProcessById(farCry.Id).Kill();
+            }
         }
     }
 }
