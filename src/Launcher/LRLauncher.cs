@@ -17,39 +17,39 @@ namespace LR_Launcher
             bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
             if (flag)
             {
-                string text = "FCData";
-                bool flag2 = !Directory.Exists(text);
+                string fcDataFolder = "FCData";
+                bool flag2 = !Directory.Exists(fcDataFolder);
                 if (flag2)
                 {
                     Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. Složka FCData nebyla nalezena...");
                     Thread.Sleep(10000);
                     Quit();
                 }
-                string text2 = Path.Combine("FCData", "zLRS_v1.pak");
-                bool flag3 = File.Exists(text2);
+                string addonPak = Path.Combine("FCData", "zLRS_v1.pak");
+                bool flag3 = File.Exists(addonPak);
                 if (flag3)
                 {
-                    bool flag4 = !LR_Launcher.FileInUse(text2);
+                    bool flag4 = !LR_Launcher.FileInUse(addonPak);
                     if (flag4)
                     {
-                        FileAttributes attributes = File.GetAttributes(text2);
+                        FileAttributes attributes = File.GetAttributes(addonPak);
                         bool flag5 = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
                         if (flag5)
                         {
-                            File.SetAttributes(text2, FileAttributes.Normal);
+                            File.SetAttributes(addonPak, FileAttributes.Normal);
                         }
-                        File.Delete(text2);
+                        File.Delete(addonPak);
                         Console.WriteLine("Spouštìní FarCry v Normálním režimu.");
                         Console.WriteLine("Normalní verze naètena!");
                     }
                     else
                     {
-                        FileAttributes attributes2 = File.GetAttributes(text2);
-                        bool flag6 = (attributes2 & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
+                        FileAttributes attributes = File.GetAttributes(addonPak);
+                        bool flag6 = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
                         if (flag6)
                         {
-                            File.SetAttributes(text2, FileAttributes.Normal);
-                            File.Delete(text2);
+                            File.SetAttributes(addonPak, FileAttributes.Normal);
+                            File.Delete(addonPak);
                         } 
                         else
                         {
@@ -73,39 +73,39 @@ namespace LR_Launcher
             bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
             if (flag)
             {
-                string text = "FCData";
-                bool flag2 = !Directory.Exists(text);
+                string fcDataFolder = "FCData";
+                bool flag2 = !Directory.Exists(fcDataFolder);
                 if (flag2)
                 {
-                    Directory.CreateDirectory(text);
+                    Directory.CreateDirectory(fcDataFolder);
                     Console.WriteLine("Pravdìpodobnì nemáte spouštìè nainstalován ve složce FarCry. Složka FCData nebyla nalezena...");
                     Console.WriteLine("Složka FCData vytvoøena...");
                     System.Threading.Thread.Sleep(5000);
                 }
-                string text2 = Path.Combine("FCData", "zLRS_v1.pak");
-                bool flag3 = !File.Exists(text2);
+                string addonPak = Path.Combine("FCData", "zLRS_v1.pak");
+                bool flag3 = !File.Exists(addonPak);
                 if (flag3)
                 {
-                    string path = "lrProfiles";
-                    string path2 = Path.Combine("lrProfiles", "lr");
-                    string text3 = Path.Combine("lrProfiles", "lr", "zLRS_v1.pak");
-                    string text4 = Path.Combine("FCData", "zLRS_v1.pak");
-                    bool flag4 = Directory.Exists(path);
+                    string lrProfilesFolder = "lrProfiles";
+                    string lrFolder = Path.Combine("lrProfiles", "lr");
+                    string sourcePak = Path.Combine("lrProfiles", "lr", "zLRS_v1.pak");
+                    string targetPak = Path.Combine("FCData", "zLRS_v1.pak");
+                    bool flag4 = Directory.Exists(lrProfilesFolder);
                     if (flag4)
                     {
-                        bool flag5 = Directory.Exists(path2);
+                        bool flag5 = Directory.Exists(lrFolder);
                         if (flag5)
                         {
-                            bool flag6 = File.Exists(text3);
+                            bool flag6 = File.Exists(sourcePak);
                             if (flag6)
                             {
-                                FileAttributes attributes = File.GetAttributes(text3);
+                                FileAttributes attributes = File.GetAttributes(sourcePak);
                                 bool flag7 = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
                                 if (flag7)
                                 {
-                                    File.SetAttributes(text3, FileAttributes.Normal);
+                                    File.SetAttributes(sourcePak, FileAttributes.Normal);
                                 }
-                                File.Copy(text3, text4);
+                                File.Copy(sourcePak, targetPak);
                                 Console.WriteLine("Spouštìní Far Cry s LR addonem.");
                                 Console.WriteLine("Rozšíøení LR naèteno!");
                             }
@@ -183,12 +183,12 @@ namespace LR_Launcher
             bool flag = Operators.ConditionalCompareObjectEqual(CheckIfRunning(), false, false);
             if (flag)
             {
-                string text = "Bin32";
-                string text2 = Path.Combine("Bin32", "FarCry.exe");
-                bool flag2 = Directory.Exists(text);
+                string bin32Folder = "Bin32";
+                string gameExe = Path.Combine("Bin32", "FarCry.exe");
+                bool flag2 = Directory.Exists(bin32Folder);
                 if (flag2)
                 {
-                    bool flag3 = File.Exists(text2);
+                    bool flag3 = File.Exists(gameExe);
                     if (flag3)
                     {
                         Console.WriteLine("Spouštím FarCry...");
@@ -327,11 +327,11 @@ namespace LR_Launcher
             {
                 try
                 {
-                    short num = checked((short)FileSystem.FreeFile());
-                    FileSystem.FileOpen((int)num, sFile, OpenMode.Binary, OpenAccess.ReadWrite, OpenShare.LockReadWrite, -1);
+                    short fileNumber = checked((short)FileSystem.FreeFile());
+                    FileSystem.FileOpen((int)fileNumber, sFile, OpenMode.Binary, OpenAccess.ReadWrite, OpenShare.LockReadWrite, -1);
                     int[] array = new int[1];
                     int num2 = 0;
-                    array[num2] = (int)num;
+                    array[num2] = (int)fileNumber;
                     FileSystem.FileClose(array);
                 }
                 catch (Exception ex)
