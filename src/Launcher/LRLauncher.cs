@@ -141,8 +141,7 @@ namespace LR_Launcher
             Console.WriteLine("STISKNÌTE -  N  - Pro ukonèení spouštìèe");
             Console.WriteLine("");
             Console.WriteLine("Prosím, vyberte jednu z možností... [Y(Ano) / N(Ne)]");
-            string text = Console.ReadLine();
-            string choice = text;
+            string choice = Console.ReadLine();
             bool flag = Operators.CompareString(choice, "Y", false) == 0;
             if (flag)
             {
@@ -192,7 +191,7 @@ namespace LR_Launcher
                     if (flag3)
                     {
                         Console.WriteLine("Spouštím FarCry...");
-                        Process.Start(Path.Combine("Bin32", "FarCry.exe"));
+                        Process.Start(gameExe);
                     }
                     else
                     {
@@ -246,8 +245,7 @@ namespace LR_Launcher
             Console.WriteLine("STISKEM -  Q  - Ukonèíte tento program");
             Console.WriteLine("");
             Console.WriteLine("Prosím, vyberte jednu z možností... [ N(Normální verze) / L(LR verze) / S(Spustit hru) / Q(Ukonèit) ]");
-            string text = Console.ReadLine();
-            string choice = text;
+            string choice = Console.ReadLine();
             bool flag = Operators.CompareString(choice, "N", false) == 0;
             if (flag)
             {
@@ -322,44 +320,28 @@ namespace LR_Launcher
         [MethodImpl(MethodImplOptions.NoOptimization | MethodImplOptions.NoInlining)]
         public static bool FileInUse(string sFile)
         {
-            bool result;
             if (File.Exists(sFile))
             {
                 try
                 {
-                    short fileNumber = checked((short)FileSystem.FreeFile());
-                    FileSystem.FileOpen((int)fileNumber, sFile, OpenMode.Binary, OpenAccess.ReadWrite, OpenShare.LockReadWrite, -1);
-                    int[] array = new int[1];
-                    int num2 = 0;
-                    array[num2] = (int)fileNumber;
-                    FileSystem.FileClose(array);
+                    int fileNumber = FileSystem.FreeFile();
+                    FileSystem.FileOpen(fileNumber, sFile, OpenMode.Binary, OpenAccess.ReadWrite, OpenShare.LockReadWrite);
+                    FileSystem.FileClose(fileNumber);
                 }
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    result = true;
                     ProjectData.ClearProjectError();
-                    return result;
+                    return true;
                 }
             }
-            result = false;
-            return result;
+            return false;
         }
 
         private static object CheckIfRunning()
         {
             Process[] processesByName = Process.GetProcessesByName("FarCry");
-            bool flag = processesByName.Count<Process>() > 0;
-            object result;
-            if (flag)
-            {
-                result = true;
-            }
-            else
-            {
-                result = false;
-            }
-            return result;
+            return processesByName.Count<Process>() > 0;
         }
     }
 }
